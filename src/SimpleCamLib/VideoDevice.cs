@@ -17,6 +17,16 @@ namespace SimpleCamLib
         private int offsetY = 0;
         #endregion
 
+        #region Constructors
+        public VideoDevice(string deviceName, string storagePath)
+        {
+            this.videoDeviceName = deviceName;
+            this.storagePath = storagePath;
+            Load();
+            videoGraph = new GraphHandle(videoDeviceName);
+        }
+        #endregion
+
         #region Public Methods
         public void Save()
         {
@@ -108,6 +118,7 @@ namespace SimpleCamLib
 
         public void ResetState()
         {
+            StopStreaming();
         }
         #endregion
 
