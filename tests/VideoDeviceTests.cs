@@ -21,9 +21,10 @@ public class VideoDeviceTests
             Assert.Equal("Cam A", device.DeviceName);
             Assert.Equal(8123, device.PortNumber);
         }
-        using (VideoDevice device = new VideoDevice("Cam B", path + ".missing"))
+        using (VideoDevice device = new VideoDevice("Cam B", Path.Combine(path, "missing")))
         {
             Assert.Equal("Cam B", device.DeviceName);
+            Assert.ThrowsAny<IOException>(delegate() { device.Save(); });
         }
     }
 

@@ -35,8 +35,7 @@ namespace SimpleCamLib
 
             try
             {
-                // FileMode.Create truncates any existing file, and any I/O error is swallowed, so
-                // a failed save leaves no old data and reports nothing.
+                // FileMode.Create truncates any existing file; an I/O error reaches the caller.
                 fileStream = File.Open(storagePath, FileMode.Create);
                 writer = new BinaryWriter(fileStream);
 
@@ -45,13 +44,12 @@ namespace SimpleCamLib
                 writer.Write(portNumber);
                 writer.Write(videoDeviceName);
             }
-            catch (Exception)
+            finally
             {
+                // Cleanup
+                if (writer != null) writer.Close();
+                if (fileStream != null) fileStream.Close();
             }
-            
-            // Cleanup
-            if (writer != null) writer.Close();
-            if (fileStream != null) fileStream.Close();
         }
 
         public unsafe void StartStreaming()
