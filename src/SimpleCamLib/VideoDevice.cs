@@ -69,10 +69,9 @@ namespace SimpleCamLib
         {
             unsafe
             {
-                void* wnd = parentWindow.ToPointer();
                 // The graph pointer is cast to VideoCaptureGraph* for this call; parentWindow
                 // becomes the owner of the dialog.
-                Native.ShowDeviceConfigurationDialog((VideoCaptureGraph*)videoGraph.Pointer, wnd);
+                Native.ShowDeviceConfigurationDialog((VideoCaptureGraph*)videoGraph.Pointer, parentWindow.ToPointer());
             }
         }
 
