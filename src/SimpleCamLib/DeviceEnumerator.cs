@@ -1,5 +1,3 @@
-using Microsoft.VisualC; 
-
 namespace SimpleCamLib
 {
     /// <summary>
